@@ -223,6 +223,7 @@ namespace CompositeTextAnalyzer.QueryAnalyzer
         /// <param name="file"></param>
          public void addSkippedTextFile(string file) 
 	    {
+		    isErrorOccured = true;
 		    skippedTextFiles.Add(file);
 	    }
         

@@ -163,14 +163,13 @@ namespace CompositeTextAnalyzer.QueryAnalyzer
                 }
                 else
                 {
-                    // In line mode a later line overwrites earlier hits, so under AND every
-                    // pattern must occur on the line where matching stops, not just somewhere in
-                    // the file.
+                    // In line mode a hit on an earlier line is kept, so under AND the patterns
+                    // may occur on different lines.
                     while ((line = streamReader.ReadLine()) != null && !checkTextPattern(isFoundPattern, isANDPattern))
                     {
                         for (int i = 0; i < textPatterns.Count && !checkTextPattern(isFoundPattern, isANDPattern); ++i)
                         {
-                            isFoundPattern[i] = line.Contains(textPatterns[i]);
+                            isFoundPattern[i] |= line.Contains(textPatterns[i]);
                         }
                     }
 
@@ -232,7 +231,7 @@ namespace CompositeTextAnalyzer.QueryAnalyzer
 
         /// <summary>
         /// Starts a separate Word instance per file and checks each sentence on its own, so a
-        /// pattern that spans a sentence break is not found.
+        /// pattern that spans a sentence break is not found; a hit in an earlier sentence is kept.
         /// </summary>
         private void processWordFile(String fileName, List<String> textPatterns, Boolean isANDPattern, List<String> metaTags, String fileExtension)
         {
@@ -249,7 +248,7 @@ namespace CompositeTextAnalyzer.QueryAnalyzer
                     string currentSentence = docTobeValidated.Sentences[i].Text;
                     for (int j = 0; j < textPatterns.Count && !checkTextPattern(isFoundPattern, isANDPattern); ++j)
                     {
-                        isFoundPattern[j] = currentSentence.Contains(textPatterns[j]);
+                        isFoundPattern[j] |= currentSentence.Contains(textPatterns[j]);
                     }
                 }
 
@@ -286,13 +285,13 @@ namespace CompositeTextAnalyzer.QueryAnalyzer
                 // The Select is an identity projection; only elements named "root" are examined,
                 // and the file name is read from the first one.
                 IEnumerable<XElement> items = metaDataDocument.Descendants("root").Select(tags => tags);
-                bool tagsFound = false;
                 bool isFileFound = false;
                 string sourceFileName = "";
                 string commonMessage = "";
 
                 foreach (XElement itm in items)
                 {
+                    bool tagsFound = false;
                     // A root without a "file" child makes Element return null and .Value throw, so
                     // the whole meta file is left in the skipped list.
                     if (!isFileFound && itm.Element("file").Value != null)
@@ -335,8 +334,6 @@ namespace CompositeTextAnalyzer.QueryAnalyzer
                         }
                     }
 
-                    // tagsFound is never reset, so after one root with tags, later roots without
-                    // tags print an empty line rather than the message.
                     commonMessage = tagsFound ? "" : "Tags NOT Found\n";
                     display.showOutput(commonMessage);
                 }

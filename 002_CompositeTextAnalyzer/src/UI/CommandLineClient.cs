@@ -64,10 +64,15 @@ namespace CompositeTextAnalyzer.UI
                 bool isANDPatterns = true;
                 List<String> text = new List<string>();
                 List<String> metaTags = new List<String>();
-                // Options are matched exactly and case-sensitively; an unknown option, including
-                // /h, is ignored without any message.
+                // Options are matched exactly and case-sensitively; an unknown option is ignored
+                // without any message, and /h shows the help and starts no query.
                 for (int i = 2; i < arguments.Length; ++i)
                 {
+                    if (arguments[i].Equals("/h"))
+                    {
+                        showHelpMessage();
+                        return;
+                    }
                     // An option argument that is null throws here and ends in the general catch,
                     // which prints nothing.
                     if (arguments[i].Equals("/R")) isRecursiveFolderExploration = true;
