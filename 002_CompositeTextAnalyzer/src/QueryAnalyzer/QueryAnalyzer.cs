@@ -342,10 +342,9 @@ namespace CompositeTextAnalyzer.QueryAnalyzer
                     }
                     catch (Exception e)
                     {
-                        isErrorOccured = true;
                         // The processor catches its own errors, so this catch only sees a failure
                         // that escapes it.
-                        skippedTextFiles.Add(file);
+                        addSkippedTextFile(file);
                     }
                 }
             }
