@@ -127,6 +127,16 @@ namespace QueryAnalyzerTest
             File.CreateSymbolicLink(Path.Combine(folder, "broken.txt"), Path.Combine(folder, "none"));
             StringAssert.Contains(query("*.txt", folder, "/Tbeta"),
                 "Note: Follwoing files were skipped due to error in processing :" + Environment.NewLine + "[ " + Path.Combine(folder, "broken.txt") + " ]");
+
+            // A file over 200 MB is read line by line; a hit on an earlier line still counts.
+            String big = Path.Combine(folder, "big.txt");
+            using (StreamWriter writer = new StreamWriter(big))
+            {
+                writer.WriteLine("alpha");
+                for (int i = 0; i < 205000; ++i) writer.WriteLine(new String(' ', 1023));
+                writer.Write("beta");
+            }
+            StringAssert.Contains(query("*.txt", folder, "/Talpha", "/Tbeta", "/A"), big);
         }
 
         [TestMethod]

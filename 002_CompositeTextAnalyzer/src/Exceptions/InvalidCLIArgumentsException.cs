@@ -28,9 +28,8 @@ namespace CompositeTextAnalyzer.Exceptions
         public InvalidCLIArgumentsException(string message) : base(message) { }
         public InvalidCLIArgumentsException(string message, Exception inner) : base(message, inner) { }
         /// <summary>
-        /// This overload passes nothing to the base class, so both module and message are discarded
-        /// and Message holds the default text.
+        /// This overload keeps the message, and the module that raised it as Source.
         /// </summary>
-        public InvalidCLIArgumentsException(string module, string message) { }
+        public InvalidCLIArgumentsException(string module, string message) : base(message) { Source = module; }
     }
 }

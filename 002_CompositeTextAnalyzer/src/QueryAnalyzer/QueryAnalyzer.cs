@@ -343,8 +343,8 @@ namespace CompositeTextAnalyzer.QueryAnalyzer
                     catch (Exception e)
                     {
                         // The processor catches its own errors, so this catch only sees a failure
-                        // that escapes it.
-                        addSkippedTextFile(file);
+                        // that escapes it; a meta file stays in the skipped meta file list.
+                        if (!isMetaFile) addSkippedTextFile(file);
                     }
                 }
             }
