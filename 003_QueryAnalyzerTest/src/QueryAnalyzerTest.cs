@@ -130,10 +130,11 @@ namespace QueryAnalyzerTest
 
             // A file over 200 MB is read line by line; a hit on an earlier line still counts.
             String big = Path.Combine(folder, "big.txt");
+            String filler = new String(' ', 1023);
             using (StreamWriter writer = new StreamWriter(big))
             {
                 writer.WriteLine("alpha");
-                for (int i = 0; i < 205000; ++i) writer.WriteLine(new String(' ', 1023));
+                for (int i = 0; i < 205000; ++i) writer.WriteLine(filler);
                 writer.Write("beta");
             }
             StringAssert.Contains(query("*.txt", folder, "/Talpha", "/Tbeta", "/A"), big);
