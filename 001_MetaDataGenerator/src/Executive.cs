@@ -12,7 +12,7 @@ namespace MetaDataGenerator
             {
                 // Errors inside the reader are already swallowed there, so this handler only
                 // catches failures outside it.
-                MetaDataGenerator.UI.CommandLineReader reader = new MetaDataGenerator.UI.CommandLineReader();
+                CommandLineReader reader = new CommandLineReader();
                 reader.readArguments(args);
             }
             catch (Exception)

@@ -45,7 +45,6 @@ namespace MetaDataGenerator
                 }
 
                 FileInfo txtFileInfo = new FileInfo(fileName);
-                String txtExtension = txtFileInfo.Extension;
                 // The full path is used both for the output name and for the file and name
                 // elements, so they hold an absolute path even for relative input.
                 fileName = Path.GetFullPath(fileName);
@@ -70,9 +69,7 @@ namespace MetaDataGenerator
                 xroot.Add(new XElement("name", fileName));
                 // The time is formatted with the current culture, so its text differs between
                 // machines.
-                string modifiedTime = txtFileInfo.LastWriteTime.ToString();
-                var lastmodified = new XElement("lastmodified", modifiedTime);
-                xroot.Add(lastmodified);
+                xroot.Add(new XElement("lastmodified", txtFileInfo.LastWriteTime.ToString()));
                 // The version is always written as "1.0"; nothing here reads it from the file.
                 xroot.Add(new XElement("version", "1.0"));                
                 // Size is the input file length in bytes, read again from the full path.
@@ -80,10 +77,8 @@ namespace MetaDataGenerator
                 xroot.Add(new XElement("description", titleText));
                 // An empty list still writes an empty dependencies element, so the element is
                 // always present.
-                var xDependencies = new XElement("dependencies", dependencies.Select(d => d).Select(x => new XElement("dependency", x)));
-                xroot.Add(xDependencies);
-                var xKeywords = new XElement("keywords", keywords.Select(d => d).Select(x => new XElement("keyword", x)));
-                xroot.Add(xKeywords);
+                xroot.Add(new XElement("dependencies", dependencies.Select(x => new XElement("dependency", x))));
+                xroot.Add(new XElement("keywords", keywords.Select(x => new XElement("keyword", x))));
 
 				// Save Document
                 xdoc.Save(outputFileName);
