@@ -282,9 +282,9 @@ namespace CompositeTextAnalyzer.QueryAnalyzer
             try
             {
                 metaDataDocument = XDocument.Load(metaDataFileName);
-                // The Select is an identity projection; only elements named "root" are examined,
-                // and the file name is read from the first one.
-                IEnumerable<XElement> items = metaDataDocument.Descendants("root").Select(tags => tags);
+                // Only elements named "root" are examined, and the file name is read from the
+                // first one.
+                IEnumerable<XElement> items = metaDataDocument.Descendants("root");
                 bool isFileFound = false;
                 string sourceFileName = "";
                 string commonMessage = "";
